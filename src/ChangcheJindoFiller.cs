@@ -858,8 +858,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         {
             bool f_conn = false;
             bool f_conn1 = false;
-            // strgs starts as "1" here, so the fill step runs whatever autofillsj is.
-            string strgs = "1";
+            string strgs = "0";
             if (autofillsj == true) { strgs = "1"; }
             List<string> alist = new List<string>(300);
             string[] ss_jo = { "자", "동", "봉", "진" };
