@@ -1223,8 +1223,8 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         //신창체 연도별 자동입력
         private string year_sql(string a)
         {
-            // An unknown year returns "1" rather than a column filter.
-            string b = "1";
+            // An unknown year adds no filter, so the source rows of every grade are taken.
+            string b = "";
             if (a == "1")
             {
                 b = " and y1 = '1'";
