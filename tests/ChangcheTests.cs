@@ -162,10 +162,8 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill.tests
                 plan(ws, "sj1", 1, "자율활동", "U", "");
                 plan(ws, "sj1", 2, "자율활동", "U", "");
                 plan(ws, "sj1", 3, "자율활동", "U", "");
-                OleDbConnection Conny = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb");
-                OleDbConnection ConnSj = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb");
-                Conny.Open();
-                ConnSj.Open();
+                OleDbConnection Conny = Workspace.open_jet("year_table.mdb");
+                OleDbConnection ConnSj = Workspace.open_jet("sj1.mdb");
 
                 new ChangcheJindoFiller().set_changche_chasi_old("1", Conny, ConnSj);
                 Conny.Close();

@@ -19,13 +19,6 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill.tests
 
         static List<string> year(Workspace ws) { return ws.rows("year_table.mdb", "select asubj from year_table order by ano"); }
 
-        static OleDbConnection open(string mdb)
-        {
-            OleDbConnection conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + mdb);
-            conn.Open();
-            return conn;
-        }
-
         [Fact]
         public void set_tonghapsubj_yeartime_jindo_places_the_tong_subjects_and_rebuilds_the_subject_tables()
         {
@@ -141,8 +134,8 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill.tests
                 tong(ws, "sj1", 2, "바", "A", "1");
                 tong(ws, "sj1", 3, "즐", "학기말 총정리", "2");
                 subject(ws, "sj1", "바", 9, "old");
-                OleDbConnection ConnSj = open("sj1.mdb");
-                OleDbConnection Conny = open("year_table.mdb");
+                OleDbConnection ConnSj = Workspace.open_jet("sj1.mdb");
+                OleDbConnection Conny = Workspace.open_jet("year_table.mdb");
 
                 new ChangcheJindoFiller().make_hasuljum_jindo_yeartable(ConnSj, Conny);
                 ConnSj.Close();
@@ -229,7 +222,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill.tests
                 subject(ws, "sj1", "슬", 4, "U");
                 subject(ws, "sj1", "슬", 5, "담임 재량");
                 subject(ws, "sj1", "슬", 6, "학기말 총정리");
-                OleDbConnection ConnSj = open("sj1.mdb");
+                OleDbConnection ConnSj = Workspace.open_jet("sj1.mdb");
 
                 new ChangcheJindoFiller().set_chasi_subj("슬", ConnSj);
                 ConnSj.Close();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.OleDb;
 using System.IO;
 using Microsoft.Data.Sqlite;
 using Xunit;
@@ -73,6 +74,14 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill.tests
                 }
             }
             return result;
+        }
+
+        /// <summary>An open connection to a database of the current folder, as the program hands one in.</summary>
+        public static OleDbConnection open_jet(string mdb)
+        {
+            OleDbConnection conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + mdb);
+            conn.Open();
+            return conn;
         }
 
         SqliteConnection open(string db)
