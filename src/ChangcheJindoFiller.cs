@@ -417,6 +417,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 }
                 else
                 {
+                    r.Close();
                     break;
                 }
                 r.Close();
@@ -472,6 +473,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 }
                 else
                 {
+                    r.Close();
                     break;
                 }
                 r.Close();
@@ -816,8 +818,9 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 }
                 else
                 {
-                    // This is the only normal exit once numbering has started, so an owned Conn1
-                    // is closed here.
+                    // This is the only normal exit once numbering has started, so the reader and
+                    // an owned Conn1 are closed here.
+                    r.Close();
                     if (f_conn1) { Conn1.Close(); }
                     return;                    
                 }
@@ -1078,6 +1081,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 }
                 else
                 {
+                    r.Close();
                     if (f_conn1) { Conn1.Close(); }
                     return;
                 }
@@ -1185,6 +1189,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 }
                 else
                 {
+                    r.Close();
                     break;
                 }
                 r.Close();
@@ -2277,6 +2282,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                     alistf.Add(0);
                 }
             }
+            r.Close();
 
             OleDbCommand cmd1 = new OleDbCommand("Select sno, sdan From " + subj + " order by sno", Conn);
             r = cmd1.ExecuteReader();
@@ -2294,6 +2300,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                     new OleDbCommand("update " + subj + " set scs = '" + alistf[aa1].ToString() + "', sct = '" + alistn[aa1].ToString() + "' Where sno = " + r[0].ToString(), Conn).ExecuteNonQuery();
                 }
             }
+            r.Close();
         }
 
 
@@ -2324,6 +2331,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                     alistf.Add(0);
                 }
             }
+            r.Close();
 
             OleDbCommand cmd1 = new OleDbCommand("Select sno, sdan, sgs From " + subj + " order by sno", Conn);
             r = cmd1.ExecuteReader();
@@ -2341,6 +2349,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                     new OleDbCommand("update " + subj + " set scs = '" + alistf[aa1].ToString() + "', sct = '" + alistn[aa1].ToString() + "' Where sno = " + r[0].ToString(), Conn).ExecuteNonQuery();
                 }
             }
+            r.Close();
         }
 
         /// <summary>
@@ -2425,6 +2434,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 }
                 else
                 {
+                    r.Close();
                     break;
                 }                
 
