@@ -102,7 +102,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             string[] ss3 = { "자율활동", "동아리활동", "봉사활동", "진로활동" };
 
 
-            OleDbConnection Conn2 = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb");
+            OleDbConnection Conn2 = new OleDbConnection(ConStr_sj1);
             Conn2.Open();
 
             // Semester 1 covers periods with ano below the carry-over boundary st2. The semester 2
@@ -264,7 +264,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             // The position lists are shared through jjlist, so they are cleared in place rather
             // than replaced. Otherwise jjlist would still refer to the semester 1 positions.
             l_b.Clear(); l_d.Clear(); l_s.Clear(); l_j.Clear();
-            OleDbConnection Conn3 = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb");
+            OleDbConnection Conn3 = new OleDbConnection(ConStr_sj2);
             Conn3.Open();
 
             cmd = new OleDbCommand("Select asubj From year_table Where (asubj in('자', '동', '봉', '진', '안'))  and (ano >= " + sisu_st2 + ") and (ailsu in('1', '5'))", Conn);
@@ -1418,7 +1418,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             else if (hakgi == 1)
             {
-                OleDbConnection ConnSj1 = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj1.mdb");
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
 
                 OleDbConnection Conny = new OleDbConnection(ConStr);
@@ -1432,7 +1432,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             else if (hakgi == 2)
             {
 
-                OleDbConnection ConnSj2 = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=sj2.mdb");
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
 
                 OleDbConnection Conny = new OleDbConnection(ConStr);
@@ -2034,7 +2034,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         {
             string iniurl1 = ConStr_sj1;
             string iniurl2 = ConStr_sj2;
-            OleDbConnection Conny = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=year_table.mdb");
+            OleDbConnection Conny = new OleDbConnection(ConStr);
             Conny.Open();
             if (hakgi == 0)
             {
