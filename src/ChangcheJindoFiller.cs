@@ -1398,12 +1398,10 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
 
             if (hakgi == 0)
             {
-                string iniurl1 = ConStr_sj1;
-                string iniurl2 = ConStr_sj2;
-                OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
 
-                OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
 
                 OleDbConnection Conny = new OleDbConnection(ConStr);
@@ -1461,13 +1459,10 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             string[] tongsubj = { "바", "슬", "즐" };
             string[] tongsubj2 = { "바", "슬", "즐", "통" };
 
-            string iniurl1 = ConStr_sj1;
-            string iniurl2 = ConStr_sj2;
-
-            OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+            OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
             ConnSj1.Open();
 
-            OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+            OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
             ConnSj2.Open();
 
             OleDbConnection Conny = new OleDbConnection(ConStr);
@@ -1799,13 +1794,10 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         //연도별 통합교과 아닌 과목 선택하여 기록평어 자동 입력>>
         public void set_tonghapsubj_yeartime_sunsu()
         {
-            string iniurl1 = ConStr_sj1;
-            string iniurl2 = ConStr_sj2;
-
-            OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+            OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
             ConnSj1.Open();
 
-            OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+            OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
             ConnSj2.Open();
 
             OleDbConnection Conny = new OleDbConnection(ConStr);
@@ -2032,15 +2024,13 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
 
         public void arrange_tong_sj_from_yeartable(int hakgi)
         {
-            string iniurl1 = ConStr_sj1;
-            string iniurl2 = ConStr_sj2;
             OleDbConnection Conny = new OleDbConnection(ConStr);
             Conny.Open();
             if (hakgi == 0)
             {
-                OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
-                OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
                 arrange_tong_sj_from_yeartable(1, ConnSj1, Conny);
                 arrange_tong_sj_from_yeartable(2, ConnSj2, Conny);
@@ -2049,14 +2039,14 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             else if (hakgi == 1)
             {
-                OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
                 arrange_tong_sj_from_yeartable(1, ConnSj1, Conny);
                 ConnSj1.Close();
             }
             else if (hakgi == 2)
             {
-                OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
                 arrange_tong_sj_from_yeartable(2, ConnSj2, Conny);
                 ConnSj2.Close();
@@ -2201,13 +2191,11 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
 
         public void set_chasi_subj2(List<string> subj_list, int hakgi)
         {
-            string iniurl1 = ConStr_sj1;
-            string iniurl2 = ConStr_sj2;
             if (hakgi == 0)
             {
-                OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
-                OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
 
                 foreach (string ss in subj_list)
@@ -2220,7 +2208,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             else if (hakgi == 1)
             {
-                OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
                 foreach (string ss in subj_list)
                 {
@@ -2230,7 +2218,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             else if (hakgi == 2)
             {
-                OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
                 foreach (string ss in subj_list)
                 {
@@ -2358,13 +2346,11 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         /// </summary>
         public void set_chasi_subj2_update_tong_chasi(List<string> subj_list, int hakgi)
         {
-            string iniurl1 = ConStr_sj1;
-            string iniurl2 = ConStr_sj2;
             if (hakgi == 0)
             {
-                OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
-                OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
 
                 set_chasi_subj2("통", ConnSj1);
@@ -2380,7 +2366,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             else if (hakgi == 1)
             {
-                OleDbConnection ConnSj1 = new OleDbConnection(iniurl1);
+                OleDbConnection ConnSj1 = new OleDbConnection(ConStr_sj1);
                 ConnSj1.Open();
 
                 set_chasi_subj2("통", ConnSj1);
@@ -2393,7 +2379,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             else if (hakgi == 2)
             {
-                OleDbConnection ConnSj2 = new OleDbConnection(iniurl2);
+                OleDbConnection ConnSj2 = new OleDbConnection(ConStr_sj2);
                 ConnSj2.Open();
 
                 set_chasi_subj2("통", ConnSj2);
