@@ -125,10 +125,9 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             r.Close();
 
             int f_cnt2 = f_cnt = ff - 1;
-            int f_new_cnt2 = f_cnt2;
             int f_cnt3 = (int)new OleDbCommand("Select count(sno) From 창", Conn2).ExecuteScalar();
 
-            if (f_cnt3 < f_new_cnt2) { f_cnt3 = f_new_cnt2; }
+            if (f_cnt3 < f_cnt2) { f_cnt3 = f_cnt2; }
 
             // Every row numbered 1..f_cnt3 is first moved to 1000 and up, so the low numbers are
             // free when rows are given their target period positions below. For example, with 30
@@ -283,10 +282,9 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             r.Close();
 
             f_cnt2 = f_cnt_h2 = ff - 1;
-            f_new_cnt2 = f_cnt2;
             f_cnt3 = (int)new OleDbCommand("Select count(sno) From 창", Conn3).ExecuteScalar();
 
-            if (f_cnt3 < f_new_cnt2) { f_cnt3 = f_new_cnt2; }
+            if (f_cnt3 < f_cnt2) { f_cnt3 = f_cnt2; }
 
             aa1 = 1;
             bb1 = 1000;
@@ -683,10 +681,9 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             r.Close();
 
             int f_cnt2 = f_cnt = ff - 1;
-            int f_new_cnt2 = f_cnt2;
             int f_cnt3 = (int)new OleDbCommand("Select count(sno) From 창", Conn1).ExecuteScalar();
 
-            if (f_cnt3 < f_new_cnt2) { f_cnt3 = f_new_cnt2; }
+            if (f_cnt3 < f_cnt2) { f_cnt3 = f_cnt2; }
 
             int aa1 = 1;
             int bb1 = 1000;
@@ -950,10 +947,9 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             r.Close();
 
             int f_cnt2 = f_cnt = ff - 1;
-            int f_new_cnt2 = f_cnt2;
             int f_cnt3 = (int)new OleDbCommand("Select count(sno) From 창", Conn1).ExecuteScalar();
 
-            if (f_cnt3 < f_new_cnt2) { f_cnt3 = f_new_cnt2; }
+            if (f_cnt3 < f_cnt2) { f_cnt3 = f_cnt2; }
 
             int aa1 = 1;
             int bb1 = 1000;
@@ -1552,8 +1548,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             if (hakgi == 1) { ConnSj = new OleDbConnection[] { Conn_sj1 }; }
             else if (hakgi == 2) { ConnSj = new OleDbConnection[] { Conn_sj2 }; strano[0] = " ano >= " + sisu_t2.ToString(); }
 
-            string tonggbn = "";
-            tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
+            string tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
 
             for (int ss = 0; ss < ConnSj.Length; ss++)
             {
@@ -1648,12 +1643,9 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
 
                 if (tonggbn == "1")
                 {
-                    int f_bcnt = 0;
-                    int f_scnt = 0;
-                    int f_jcnt = 0;
-                    f_bcnt = (int)new OleDbCommand("Select count(sno) From 통 where ayoung = '바'", ConnSj[ss]).ExecuteScalar();
-                    f_scnt = (int)new OleDbCommand("Select count(sno) From 통 where ayoung = '슬'", ConnSj[ss]).ExecuteScalar();
-                    f_jcnt = (int)new OleDbCommand("Select count(sno) From 통 where ayoung = '즐'", ConnSj[ss]).ExecuteScalar();
+                    int f_bcnt = (int)new OleDbCommand("Select count(sno) From 통 where ayoung = '바'", ConnSj[ss]).ExecuteScalar();
+                    int f_scnt = (int)new OleDbCommand("Select count(sno) From 통 where ayoung = '슬'", ConnSj[ss]).ExecuteScalar();
+                    int f_jcnt = (int)new OleDbCommand("Select count(sno) From 통 where ayoung = '즐'", ConnSj[ss]).ExecuteScalar();
 
                     // Summary rows are added for each subject that has more periods than 통 rows.
                     // They are numbered from 2000, 3000 and 4000, so they cannot collide with the
@@ -1816,8 +1808,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         /// </summary>
         public void set_tonghapsubj_yeartime_sunsu(OleDbConnection Conn_year, OleDbConnection Conn_sj1, OleDbConnection Conn_sj2)
         {
-            string tonggbn = "";
-            tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
+            string tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
             if (tonggbn == "1") { return; }
             
             OleDbCommand cmd = new OleDbCommand("Select st2 From time_table Where u1 = '2' ", Conn_year);
@@ -1957,8 +1948,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         public void set_tonghap_change_subj(string subj1, string subj2, string hakgi)
         {
             if (subj2 == "" || subj1 == "") { return; }
-            string tonggbn = "";
-            tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
+            string tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
             if (tonggbn == "1") { return; }
             
             List<string> jin_list = new List<string>();
@@ -1995,8 +1985,7 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
         public void set_tonghap_change_subj(string subj1, string subj2, OleDbConnection ConnSj)
         {
             if (subj2 == "" || subj1 == "") { return; }
-            string tonggbn = "";
-            tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
+            string tonggbn = IniControl.getIni(".\\smm.ini", "subjindo", "tongbun");
             if (tonggbn == "1") { return; }            
             string b1 = subj1[0].ToString();
             string b2 = subj2[0].ToString();            
@@ -2098,13 +2087,9 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 f_cnt++;
             }
             r.Close();
-            int rggg;
-            int ic1;
-            rggg = 0;
-            ic1 = 0;
             sss = "Select count(sno) From 통 where ayoung = '바'";
-            ic1 = (int)new OleDbCommand(sss, ConnSj).ExecuteScalar();
-            rggg = alistd.Count - ic1;
+            int ic1 = (int)new OleDbCommand(sss, ConnSj).ExecuteScalar();
+            int rggg = alistd.Count - ic1;
             if (rggg > 0)
             {
                 int fromcnt = 2000;
