@@ -1650,33 +1650,33 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                     // Summary rows are added for each subject that has more periods than 통 rows.
                     // They are numbered from 2000, 3000 and 4000, so they cannot collide with the
                     // position numbers used below.
-                    int rggg = alistd.Count - f_bcnt;
-                    if (rggg > 0)
+                    int lack_cnt = alistd.Count - f_bcnt;
+                    if (lack_cnt > 0)
                     {
                         int fromcnt = 2000;
-                        for (int aa = 0; aa < rggg; aa++)
+                        for (int aa = 0; aa < lack_cnt; aa++)
                         {
                             new OleDbCommand("insert into 통 (sno, ayoung, sdan, ssub, scs, sct) values(" + fromcnt.ToString() + ", '바', '학기말 총정리', '한 학기 동안 배운 내용 총정리하기', '1', '1')", ConnSj[ss]).ExecuteNonQuery();
                             fromcnt++;
                         }
                     }
 
-                    rggg = alistb.Count - f_scnt;
-                    if (rggg > 0)
+                    lack_cnt = alistb.Count - f_scnt;
+                    if (lack_cnt > 0)
                     {
                         int fromcnt = 3000;
-                        for (int aa = 0; aa < rggg; aa++)
+                        for (int aa = 0; aa < lack_cnt; aa++)
                         {
                             new OleDbCommand("insert into 통 (sno, ayoung, sdan, ssub, scs, sct) values(" + fromcnt.ToString() + ", '슬', '학기말 총정리', '한 학기 동안 배운 내용 총정리하기', '1', '1')", ConnSj[ss]).ExecuteNonQuery();
                             fromcnt++;
                         }
                     }
 
-                    rggg = alists.Count - f_jcnt;
-                    if (rggg > 0)
+                    lack_cnt = alists.Count - f_jcnt;
+                    if (lack_cnt > 0)
                     {
                         int fromcnt = 4000;
-                        for (int aa = 0; aa < rggg; aa++)
+                        for (int aa = 0; aa < lack_cnt; aa++)
                         {
                             new OleDbCommand("insert into 통 (sno, ayoung, sdan, ssub, scs, sct) values(" + fromcnt.ToString() + ", '즐', '학기말 총정리', '한 학기 동안 배운 내용 총정리하기', '1', '1')", ConnSj[ss]).ExecuteNonQuery();
                             fromcnt++;
@@ -1690,36 +1690,36 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                     int bsno = -1;
                     int ssno = -1;
                     int jsno = -1;
-                    int gggsu = 1;
+                    int next_sno = 1;
                     OleDbCommand cmd3 = new OleDbCommand("Select sno2, ayoung From 통 order by sno", ConnSj[ss]);
                     r = cmd3.ExecuteReader();
                     while (r.Read())
                     {
-                        int icccc = -1;
-                        string ggg1 = r[1].ToString();
-                        if (ggg1 == "즐")
+                        int to_sno = -1;
+                        string ayoung = r[1].ToString();
+                        if (ayoung == "즐")
                         {
                             jsno++;
-                            if (alists.Count > jsno) { icccc = alists[jsno]; }
+                            if (alists.Count > jsno) { to_sno = alists[jsno]; }
                         }
-                        else if (ggg1 == "바")
+                        else if (ayoung == "바")
                         {
                             bsno++;
-                            if (alistd.Count > bsno) { icccc = alistd[bsno]; }
+                            if (alistd.Count > bsno) { to_sno = alistd[bsno]; }
                         }
-                        else if (ggg1 == "슬")
+                        else if (ayoung == "슬")
                         {
                             ssno++;
-                            if (alistb.Count > ssno) { icccc = alistb[ssno]; }
+                            if (alistb.Count > ssno) { to_sno = alistb[ssno]; }
                         }
-                        if (icccc != -1)
+                        if (to_sno != -1)
                         {
-                            new OleDbCommand("update 통 set sno = " + icccc.ToString() + " where sno2 = " + r[0].ToString(), ConnSj[ss]).ExecuteNonQuery();
-                            // gggsu counts the rows that were given a position, so the rows parked
+                            new OleDbCommand("update 통 set sno = " + to_sno.ToString() + " where sno2 = " + r[0].ToString(), ConnSj[ss]).ExecuteNonQuery();
+                            // next_sno counts the rows that were given a position, so the rows parked
                             // above 5000 are then packed right after them. For example, 20 placed
                             // rows put the first parked row at 21. If positions have gaps, the
                             // packed numbers can fall on those gaps' ranges.
-                            gggsu++;
+                            next_sno++;
                         }
                         else
                         {
@@ -1732,8 +1732,8 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                     r = cmd4.ExecuteReader();
                     while (r.Read())
                     {
-                        new OleDbCommand("update 통 set sno = " + gggsu.ToString() + " where sno2 = " + r[0].ToString(), ConnSj[ss]).ExecuteNonQuery();
-                        gggsu++;
+                        new OleDbCommand("update 통 set sno = " + next_sno.ToString() + " where sno2 = " + r[0].ToString(), ConnSj[ss]).ExecuteNonQuery();
+                        next_sno++;
                     }
                     r.Close();
                 }
@@ -1858,8 +1858,8 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
                 // Stops when the supply of 통 subjects runs out, and the remaining periods keep
                 // their subject.
                 if (nnn1 >= alist1_end.Count) { break; }
-                string ggg = r[0].ToString();
-                if (alist1.Contains(ggg) == false)
+                string anow = r[0].ToString();
+                if (alist1.Contains(anow) == false)
                 {
                     new OleDbCommand("update year_table set asubj = '" + alist1_end[nnn1] + "' where ano = " + r[1].ToString(), Conn_year).ExecuteNonQuery();
                     nnn1++;
@@ -1884,8 +1884,8 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             while (r.Read())
             {
                 if (nnn1 >= alist2_end.Count) { break; }
-                string ggg = r[0].ToString();
-                if (alist2.Contains(ggg) == false)
+                string anow = r[0].ToString();
+                if (alist2.Contains(anow) == false)
                 {
                     new OleDbCommand("update year_table set asubj = '" + alist2_end[nnn1] + "' where ano = " + r[1].ToString(), Conn_year).ExecuteNonQuery();
                     nnn1++;
@@ -2089,11 +2089,11 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             r.Close();
             sss = "Select count(sno) From 통 where ayoung = '바'";
             int ic1 = (int)new OleDbCommand(sss, ConnSj).ExecuteScalar();
-            int rggg = alistd.Count - ic1;
-            if (rggg > 0)
+            int lack_cnt = alistd.Count - ic1;
+            if (lack_cnt > 0)
             {
                 int fromcnt = 2000;
-                for (int aa = 0; aa < rggg; aa++)
+                for (int aa = 0; aa < lack_cnt; aa++)
                 {
                     new OleDbCommand("insert into 통 (sno, ayoung, sdan, ssub, scs, sct) values(" + fromcnt.ToString() + ", '바', '학기말 총정리', '한 학기 동안 배운 내용 총정리하기', '1', '1')", ConnSj).ExecuteNonQuery();
                     fromcnt++;
@@ -2101,11 +2101,11 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             sss = "Select count(sno) From 통 where ayoung = '슬'";
             ic1 = (int)new OleDbCommand(sss, ConnSj).ExecuteScalar();
-            rggg = alistb.Count - ic1;
-            if (rggg > 0)
+            lack_cnt = alistb.Count - ic1;
+            if (lack_cnt > 0)
             {
                 int fromcnt = 3000;
-                for (int aa = 0; aa < rggg; aa++)
+                for (int aa = 0; aa < lack_cnt; aa++)
                 {
                     new OleDbCommand("insert into 통 (sno, ayoung, sdan, ssub, scs, sct) values(" + fromcnt.ToString() + ", '슬', '학기말 총정리', '한 학기 동안 배운 내용 총정리하기', '1', '1')", ConnSj).ExecuteNonQuery();
                     fromcnt++;
@@ -2113,11 +2113,11 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             }
             sss = "Select count(sno) From 통 where ayoung = '즐'";
             ic1 = (int)new OleDbCommand(sss, ConnSj).ExecuteScalar();
-            rggg = alists.Count - ic1;
-            if (rggg > 0)
+            lack_cnt = alists.Count - ic1;
+            if (lack_cnt > 0)
             {
                 int fromcnt = 4000;
-                for (int aa = 0; aa < rggg; aa++)
+                for (int aa = 0; aa < lack_cnt; aa++)
                 {
                     new OleDbCommand("insert into 통 (sno, ayoung, sdan, ssub, scs, sct) values(" + fromcnt.ToString() + ", '즐', '학기말 총정리', '한 학기 동안 배운 내용 총정리하기', '1', '1')", ConnSj).ExecuteNonQuery();
                     fromcnt++;
@@ -2127,33 +2127,33 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             int bsno = -1;
             int ssno = -1;
             int jsno = -1;
-            int gggsu = 1;
+            int next_sno = 1;
             sss = "Select sno2, ayoung From 통 order by sno";
             OleDbCommand cmd3 = new OleDbCommand(sss, ConnSj);
             r = cmd3.ExecuteReader();
             while (r.Read())
             {
-                int icccc = -1;
-                string ggg1 = r[1].ToString();
-                if (ggg1 == "즐")
+                int to_sno = -1;
+                string ayoung = r[1].ToString();
+                if (ayoung == "즐")
                 {
                     jsno++;
-                    if (alists.Count > jsno) { icccc = alists[jsno]; }
+                    if (alists.Count > jsno) { to_sno = alists[jsno]; }
                 }
-                else if (ggg1 == "바")
+                else if (ayoung == "바")
                 {
                     bsno++;
-                    if (alistd.Count > bsno) { icccc = alistd[bsno]; }
+                    if (alistd.Count > bsno) { to_sno = alistd[bsno]; }
                 }
-                else if (ggg1 == "슬")
+                else if (ayoung == "슬")
                 {
                     ssno++;
-                    if (alistb.Count > ssno) { icccc = alistb[ssno]; }
+                    if (alistb.Count > ssno) { to_sno = alistb[ssno]; }
                 }
-                if (icccc != -1)
+                if (to_sno != -1)
                 {
-                    new OleDbCommand("update 통 set sno = " + icccc.ToString() + " where sno2 = " + r[0].ToString(), ConnSj).ExecuteNonQuery();
-                    gggsu++;
+                    new OleDbCommand("update 통 set sno = " + to_sno.ToString() + " where sno2 = " + r[0].ToString(), ConnSj).ExecuteNonQuery();
+                    next_sno++;
                 }
                 else
                 {
@@ -2168,8 +2168,8 @@ namespace dravalio.schoolmaster.apply_changche_jindo_fill
             r = cmd5.ExecuteReader();
             while (r.Read())
             {
-                new OleDbCommand("update 통 set sno = " + gggsu.ToString() + " where sno2 = " + r[0].ToString(), ConnSj).ExecuteNonQuery();
-                gggsu++;
+                new OleDbCommand("update 통 set sno = " + next_sno.ToString() + " where sno2 = " + r[0].ToString(), ConnSj).ExecuteNonQuery();
+                next_sno++;
             }
             r.Close();
         }//function
